@@ -52,11 +52,11 @@ public class BearUIWinLose : MonoBehaviour
                 {
                     GameState.maxLevel = GameState.currentLevel;
                 }
-                if (GameState.playerState == GameState.PlayerStates.Big)
+                if (GameState.playerState == GameState.PlayerStates.BBear)
                 {
                     print("Big");
                     // Save layout: "b" + two 3-digit numbers + "l" + two 3-digit numbers +
-                    // "s0"/"s1". Big writes its own pair and copies the other six digits from
+                    // "s0"/"s1". BBear writes its own pair and copies the other six digits from
                     // index 8.
                     PlayerPrefs.SetString("gameData", "b" + setStringToSave(GameState.currentLevel)  + setStringToSave(GameState.maxLevel) + "l" + GameState.gameData.Substring(8, 6) + setVolume(AudioListener.volume));
                 }

@@ -37,8 +37,8 @@ public class C_Audio : MonoBehaviour
     au_music1 = GameObject.Find("au_music1").GetComponent<AudioSource>();
     au_music2 = GameObject.Find("au_music2").GetComponent<AudioSource>();
     au_soundLoop = GameObject.Find("au_soundLoop").GetComponent<AudioSource>();
-    mmp_clip[0] = Resources.Load<AudioClip>("Audio/MainMenu");
-    mmp_clip[1] = Resources.Load<AudioClip>("Audio/GameMusic");
+    mmp_clip[0] = Resources.Load<AudioClip>("Audio/GameMusic");
+    mmp_clip[1] = Resources.Load<AudioClip>("Audio/MainMenu");
     mmp_clip[2] = Resources.Load<AudioClip>("Audio/BoatMove");
     mmp_clip[3] = Resources.Load<AudioClip>("Audio/Bucket");
     mmp_clip[4] = Resources.Load<AudioClip>("Audio/Can");
@@ -136,7 +136,7 @@ public class C_Audio : MonoBehaviour
   }
 
   /// <summary>
-  /// Crossfades from menu music (music2, 0.4 to 0) to game music (music1, 0 to 1) over 1.5 s, then
+  /// Crossfades from game music (music2, 0.4 to 0) to menu music (music1, 0 to 1) over 1.5 s, then
   /// stops music2. If music1 is already playing alone it is left untouched.
   /// </summary>
   IEnumerator playMusic1()
@@ -177,7 +177,7 @@ public class C_Audio : MonoBehaviour
   }
 
   /// <summary>
-  /// Mirror of playMusic1: music1 goes 0.5 to 0 and music2 goes 0 to 0.4, so menu music peaks at
+  /// Mirror of playMusic1: music1 goes 0.5 to 0 and music2 goes 0 to 0.4, so game music peaks at
   /// 0.4.
   /// </summary>
   IEnumerator playMusic2()

@@ -30,7 +30,7 @@ public class Rope : MonoBehaviour
     private void getAnchor()
     {
         anchor = new Vector2(
-                skAnimation.skeleton.FindBone("anchor").WorldX,
+                skAnimation.skeleton.FindBone("anchor").WorldX + this.gameObject.transform.position.x,
                 skAnimation.skeleton.FindBone("anchor").WorldY + this.gameObject.transform.position.y
                 );
         
