@@ -231,9 +231,10 @@ public class Fish : MonoBehaviour, IMovement
 
     public void translation(Vector2 directionHorizontal, Vector2 directionVertical, float speedHorizontal, float speedVertical)
     {
-        // Translate uses local space, so on fish turned 180 on y the motion is flipped to match.
+        // The horizontal step uses Space.World, since the direction already follows the facing and
+        // a fish turned 180 on y would otherwise swim backwards.
         transform.Translate(directionVertical * speedVertical * Time.deltaTime);
-        transform.Translate(directionHorizontal * speedHorizontal * Time.deltaTime);
+        transform.Translate(directionHorizontal * speedHorizontal * Time.deltaTime, Space.World);
     }
 
     void OnTriggerEnter2D(Collider2D coll)
