@@ -243,8 +243,8 @@ public class SecondaryFishes : MonoBehaviour, IMovement
     }
 
     /// <summary>
-    /// translation moves along the world's x axis, so with a 180 degree Y rotation left here moves
-    /// the fish on screen consistently with its facing.
+    /// Translate runs in local space, so with a 180 degree Y rotation left here still moves the
+    /// fish on screen consistently with its facing.
     /// </summary>
     public void setHorizontalRandDir(ref Vector2 direction)
     {
@@ -282,7 +282,7 @@ public class SecondaryFishes : MonoBehaviour, IMovement
                             float speedVertical)
     {
         this.transform.Translate(directionVertical * speedVertical * Time.deltaTime);
-        this.transform.Translate(directionHorizontal * speedHorizontal * Time.deltaTime, Space.World);
+        this.transform.Translate(directionHorizontal * speedHorizontal * Time.deltaTime);
     }
 
     private void OnTriggerEnter2D(Collider2D coll)

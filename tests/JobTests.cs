@@ -37,3 +37,174 @@ public class JobTests
         Assert.Equal(2.25f, Find("MenuEdgeRight").transform.position.x, 3);
     }
 }
+
+public class MenuJobTests
+{
+    [Fact]
+    public void Job02_SoundButtonMutesUnmutesAndIsSaved()
+    {
+        Start();
+        Run("tap SoundOn", "wait 0.3");
+        Assert.Equal(0, AudioListener.volume);
+        Assert.True(State.mainMenuSoundOff.activeSelf);
+        Assert.False(State.mainMenuSoundOn.activeSelf);
+        Said();
+        ToMap();
+        Assert.Contains("sound: au_sound SelectBBear volume 0", Said());
+        Run("tap Return", "wait 1");
+        Assert.True(State.mainMenuSoundOff.activeSelf);
+        Assert.False(State.mainMenuSoundOn.activeSelf);
+
+        Run("tap SoundOff", "wait 0.3");
+        Assert.Equal(1, AudioListener.volume);
+        Assert.True(State.mainMenuSoundOn.activeSelf);
+        Assert.False(State.mainMenuSoundOff.activeSelf);
+
+        Run("tap SoundOn", "wait 0.3");
+        ToLevel();
+        WinLevel();
+        Assert.Equal("b002002l001001s0", PlayerPrefs.GetString("gameData"));
+    }
+
+    [Fact]
+    public void Job03_RateSiteAndQuitAskThePlatform()
+    {
+        Start();
+        Said();
+        Run("tap Rate");
+        Assert.Equal(0.95f, Find("Rate").transform.localScale.x, 3);
+        Run("wait 0.2");
+        Assert.Equal(1, Find("Rate").transform.localScale.x, 3);
+        Assert.Contains("platform: rate dialog", Said());
+        Run("tap Site", "wait 0.2");
+        Assert.Contains("platform: developer site", Said());
+        Assert.False(Engine.exitRequested);
+        Run("tap Quit", "wait 0.2");
+        Assert.Contains("platform: exit", Said());
+        Assert.True(Engine.exitRequested);
+    }
+
+    [Fact]
+    public void Job04_ChoosingABearShowsItsLevelMap()
+    {
+        Start("b003005l002004s1");
+        Said();
+        Run("tap BBear", "wait 0.3");
+        Assert.Contains("sound: au_sound SelectBBear", Said());
+        Assert.Equal("tap", Animation(Find("BBear")));
+        Run("wait 2.4");
+        Assert.True(Alpha(Find("Fader")) > 0);
+        Assert.Equal(GameState.UIStates.MainMenu, GameState.uiState);
+        Run("wait 2");
+        Assert.Equal(GameState.UIStates.SelectLevel, GameState.uiState);
+        Assert.Equal((3, 5), (GameState.currentLevel, GameState.maxLevel));
+        Assert.True(State.selectLevelBBear.activeSelf);
+        Assert.False(State.selectLevelLBear.activeSelf);
+
+        Start("b003005l002004s1");
+        Said();
+        ToMap("LBear");
+        Assert.Contains("sound: au_sound SelectLBear", Said());
+        Assert.Equal((2, 4), (GameState.currentLevel, GameState.maxLevel));
+        Assert.True(State.selectLevelLBear.activeSelf);
+        Assert.False(State.selectLevelBBear.activeSelf);
+    }
+
+    [Fact]
+    public void Job05_MapLightsStarsAndPointsAtTheBear()
+    {
+        Start("b004004l001001s1");
+        ToMap();
+        for (int i = 1; i <= 25; i++)
+        {
+            Assert.Equal(i <= 4 ? 1 : 0.5f, Alpha(Find(Scene.StarPrefix + i)));
+        }
+        GameObject bear = Find("MapBBear"), star = Find(Scene.StarPrefix + 4);
+        Assert.Equal(0, Vector2.Distance(bear.transform.position, star.transform.position), 3);
+        // Star 5 stands straight above star 4.
+        Assert.Equal(90, bear.transform.rotation.eulerAngles.z, 1);
+        float sway = star.transform.localRotation.eulerAngles.z;
+        Run("wait 0.5");
+        Assert.NotEqual(sway, star.transform.localRotation.eulerAngles.z);
+
+        Assert.True(WaitFor(() => Find("Hand") != null, 3));
+        Assert.Equal(bear.transform.position.y - 0.15f, Find("Hand").transform.position.y, 3);
+        Assert.Null(Find("Arrow"));
+        Run("drag 600 640 100 640");
+        Assert.False(bear.GetComponent<Renderer>().isVisible);
+        Assert.True(WaitFor(() => Find("Arrow") != null, 6));
+        Assert.True(Find("Arrow").GetComponent<SpriteRenderer>().flipX);
+        Assert.Equal(-1.8f, Find("Arrow").transform.position.x, 3);
+    }
+
+    [Fact]
+    public void Job06_DraggingScrollsTheMapWithinItsLimits()
+    {
+        Start();
+        ToMap();
+        Transform map = State.bgPicture;
+        Run("drag 400 640 352 640");
+        Assert.Equal(-0.1f, map.localPosition.x, 3);
+        Run("drag 700 640 20 640");
+        Assert.InRange(map.localPosition.x, CameraSwipe.pointRight + 0.1f, CameraSwipe.pointRight + 0.15f);
+        Run("drag 20 640 700 640");
+        Assert.InRange(map.localPosition.x, -0.15f, -0.1f);
+    }
+
+    [Fact]
+    public void Job07_MapSceneryPlaysItsTapAndDucksTheMusic()
+    {
+        Start();
+        ToMap();
+        Said();
+        AudioSource music = Find("au_music1").GetComponent<AudioSource>();
+        foreach ((string name, string sound, string animation) in new[] { ("Monument", "Monument", "tap"), ("Ship", "Ship", "tap"), ("TurtlePalms", "TurtlePalms", "tap"), ("WindPalms", "WindPalms", "tap"), ("Volcano", "Volcano", "tap"), ("MapCrab", "CrabMenu", "cut") })
+        {
+            Run("tap " + name, "wait 1");
+            Assert.Equal(animation, Animation(Find(name)));
+            Assert.Contains("sound: au_sound " + sound, Said());
+            Assert.InRange(music.volume, 0.5f, 0.9f);
+            Run("wait 3.5");
+            Assert.Equal(1, music.volume, 1);
+        }
+    }
+
+    [Fact]
+    public void Job08_ReturnButtonGoesBackToTheMainMenu()
+    {
+        Start();
+        ToMap();
+        Said();
+        Run("tap Return", "wait 1");
+        Assert.Contains("sound: au_sound button", Said());
+        Assert.Equal(GameState.UIStates.MainMenu, GameState.uiState);
+        Assert.True(State.mainMenuObj.activeSelf);
+        Assert.False(State.selectLevelObj.activeSelf);
+    }
+
+    [Fact]
+    public void Job09_BearOrLitStarOpensALevelAndADimStarDoesNot()
+    {
+        Start();
+        ToMap();
+        Run("tap MapBBear", "wait 2");
+        Assert.Equal(GameState.UIStates.Game, GameState.uiState);
+        Assert.Equal(1, GameState.currentLevel);
+        Assert.True(State.gameBBear.activeSelf);
+        Assert.False(State.gameLBear.activeSelf);
+        Assert.NotNull(Find("FishesPool"));
+        Assert.NotNull(Find("Hook"));
+        Assert.Equal((7, 70f), (GameState.fishesMax, GameState.maxGameTime));
+
+        Start("b005021l001001s1");
+        ToMap();
+        Run("tap " + Scene.StarPrefix + 20, "wait 2");
+        Assert.Equal(GameState.UIStates.Game, GameState.uiState);
+        Assert.Equal((20, 13, 110f), (GameState.currentLevel, GameState.fishesMax, GameState.maxGameTime));
+
+        Start("b005005l001001s1");
+        ToMap();
+        Run("tap " + Scene.StarPrefix + 7, "wait 2");
+        Assert.Equal(GameState.UIStates.SelectLevel, GameState.uiState);
+    }
+}

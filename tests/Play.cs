@@ -94,12 +94,22 @@ public static class Play
         return caught();
     }
 
-    public static void Frames(int count, Action each)
+    /// <summary>
+    /// Runs frames until the condition holds, at most the given seconds.
+    /// </summary>
+    public static bool WaitFor(Func<bool> condition, float seconds)
     {
-        for (int i = 0; i < count; i++)
-        {
-            Commands.Wait(Engine.FrameTime);
-            each();
-        }
+        for (int i = 0; i < seconds * 60 && !condition(); i++) Commands.Wait(Engine.FrameTime);
+        return condition();
+    }
+
+    /// <summary>
+    /// Counts the level's last fish as a landed catch does, and lets the win play out.
+    /// </summary>
+    public static void WinLevel()
+    {
+        GameState.fishesCurrent = GameState.fishesMax;
+        GameState.isCounterUpdated = false;
+        Run("wait 4");
     }
 }
