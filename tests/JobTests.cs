@@ -208,3 +208,213 @@ public class MenuJobTests
         Assert.Equal(GameState.UIStates.SelectLevel, GameState.uiState);
     }
 }
+
+public class LevelJobTests
+{
+    private static GameObject bear => Find("GameBBear");
+
+    private static GameObject firstActive(string prefix, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            if (Find(prefix + i) != null) return Find(prefix + i);
+        }
+        return null;
+    }
+
+    private static bool backToFishing() => FRod.rodState == FRod.FRodStates.Waiting && Bear.bearState == Bear.bearStates.Waiting && Animation(bear) == "idle" && FRod.isHook;
+
+    [Fact]
+    public void Job10_TappingTheWaterCastsTheHook()
+    {
+        Start();
+        ToLevel();
+        float boatStart = bear.transform.position.x;
+        Run("tap " + At(0, 2.8f), "wait 0.1", "tap " + At(0, -3.7f), "wait 0.1");
+        Assert.Equal(Bear.bearStates.Waiting, Bear.bearState);
+        Assert.Equal("idle", Animation(bear));
+
+        Run("tap " + At(0.5f, -0.5f), "wait 0.1");
+        Assert.Equal("toFish", Animation(bear));
+        Run("wait 2.1");
+        Assert.Equal(FRod.FRodStates.HookDown, FRod.rodState);
+        Assert.True(State.gameRope.transform.localScale.y > 0);
+        Run("tap " + At(-1, -1), "wait 0.1");
+        Assert.NotEqual("toFish", Animation(bear));
+        Assert.True(WaitFor(() => FRod.rodState == FRod.FRodStates.HookUp, 3));
+        Assert.True(WaitFor(backToFishing, 5));
+        Assert.True(State.gameRope.transform.localScale.y <= 0);
+        Assert.Equal(0, FRod.angle);
+
+        Assert.NotEqual(boatStart, bear.transform.position.x);
+        Run("wait 20");
+        Assert.InRange(bear.transform.position.x, -1.4f, 1.4f);
+    }
+
+    [Fact]
+    public void Job11_AHookedFishIsPulledUpAndCounted()
+    {
+        Start();
+        ToLevel();
+        Assert.Equal(4, GameState.activeFishes);
+        Said();
+        GameObject fish = firstActive("Fish", 30);
+        Assert.True(Hook(fish, () => FRod.hasFish));
+        Run("wait 0.1");
+        Assert.Equal("pull_1", Animation(bear));
+        Assert.Equal(FRod.hookPosition.y, fish.transform.position.y, 1);
+        Assert.True(WaitFor(() => Animation(bear) == "catch", 5));
+        Assert.True(WaitFor(() => GameState.fishesCurrent == 1, 2));
+        // The star lands on the counter after the fish is counted.
+        Run("wait 0.6");
+        string said = Said();
+        Assert.Contains("sound: au_sound FishStar", said);
+        Assert.Contains("sound: au_sound Bucket", said);
+        Assert.Equal(66.5f / 7, State.uiProgressLine.transform.localScale.x, 3);
+        Assert.True(WaitFor(backToFishing, 5));
+    }
+
+    [Fact]
+    public void Job11_TheOtherFishComeInTurnFromTheRightAndLeft()
+    {
+        Start();
+        ToLevel();
+        Assert.Null(Find("Fish4"));
+        Assert.True(WaitFor(() => Find("Fish4") != null, 4));
+        Assert.True(Find("Fish4").transform.position.x > 2.5f);
+        Run("wait 1");
+        Assert.True(Find("Fish4").transform.position.x < 2.5f);
+        Assert.True(WaitFor(() => Find("Fish5") != null, 4));
+        Assert.True(Find("Fish5").transform.position.x < -2.5f);
+    }
+
+    [Fact]
+    public void Job12_JunkAndStingersArePulledUpWithTheirOwnAnimation()
+    {
+        Start();
+        ToLevel();
+        Said();
+        GameObject shoe = Find("Shoe(Clone)");
+        Assert.True(Hook(shoe, () => FRod.hasFish));
+        Assert.True(WaitFor(() => Animation(bear) == "shoe", 6));
+        Run("wait 0.1");
+        Assert.Contains("sound: au_sound Can", Said());
+        Assert.False(shoe.activeSelf);
+        Assert.True(WaitFor(backToFishing, 4));
+
+        GameObject jellyfish = Find("Jellyfish(Clone)");
+        Assert.True(Hook(jellyfish, () => FRod.hasFish));
+        Assert.True(WaitFor(() => Animation(bear) == "jellyfish", 6));
+        Run("wait 0.1");
+        Assert.Contains("sound: au_sound JellyfishBBear", Said());
+        Assert.False(jellyfish.activeSelf);
+        Assert.Equal(0, GameState.fishesCurrent);
+    }
+
+    [Fact]
+    public void Job13_AHookedSharkDragsTheBoatThenLetsGo()
+    {
+        Start();
+        ToLevel();
+        Said();
+        GameObject shark = Find("Shark(Clone)");
+        Assert.True(Hook(shark, () => FRod.hasFish));
+        Assert.True(WaitFor(() => Animation(bear) == "whale", 6));
+        Assert.Contains("sound: au_sound SharkBBear", Said());
+        Assert.Equal(Bear.bearStates.Swim, Bear.bearState);
+        Assert.Equal(FRod.FRodStates.FollowWhale, FRod.rodState);
+        Assert.Equal(shark.transform.rotation.eulerAngles.y == 180 ? Vector3.left : Vector3.right, Bear.bearDirection);
+        Assert.True(WaitFor(() => Animation(bear) == "shark", 10));
+        Assert.True(WaitFor(backToFishing, 5));
+        Assert.False(FRod.hasFish);
+    }
+
+    [Fact]
+    public void Job14_AStingrayShocksTheBearAndTheDiverKnocksTheHookAway()
+    {
+        Start();
+        ToLevel();
+        Said();
+        Assert.True(Hook(Find("Skat(Clone)"), () => FRod.hasFish));
+        Run("wait 0.1");
+        Assert.Equal("skat", Animation(bear));
+        Assert.Contains("sound: au_sound Skat", Said());
+        Assert.True(WaitFor(backToFishing, 5));
+        Assert.True(State.gameRope.transform.localScale.y <= 0);
+
+        GameObject diver = Find("Diver(Clone)");
+        Assert.True(Hook(diver, () => Animation(diver) == "cut"));
+        Run("wait 0.1");
+        Assert.Contains("sound: au_sound Diver", Said());
+        Assert.Equal(FRod.FRodStates.HookUp, FRod.rodState);
+        Assert.True(WaitFor(() => Animation(diver) == "swim", 3));
+        Vector3 at = diver.transform.position;
+        Run("wait 1");
+        Assert.NotEqual(at.x, diver.transform.position.x);
+        Assert.True(WaitFor(backToFishing, 5));
+    }
+
+    [Fact]
+    public void Job15_TheCrabAndTheRopeObstacleCutTheLine()
+    {
+        Start();
+        ToLevel();
+        Said();
+        Assert.True(Hook(Find("Crab"), () => !FRod.isHook));
+        Assert.Contains("sound: au_sound CrabGame", Said());
+        Run("wait 0.1");
+        Assert.Equal(0, Alpha(State.gameHook));
+        Assert.True(WaitFor(() => Animation(bear) == "crab", 6));
+        Run("tap " + At(0, -1), "wait 0.1");
+        Assert.Equal("crab", Animation(bear));
+        Assert.True(WaitFor(backToFishing, 3));
+        Assert.Equal(1, Alpha(State.gameHook));
+
+        Assert.True(Hook(Find("RopeObstacle"), () => !FRod.isHook));
+        Assert.Equal("cut", Animation(Find("RopeObstacle")));
+        Assert.True(WaitFor(() => Animation(bear) == "crab", 8));
+        Assert.True(WaitFor(backToFishing, 3));
+    }
+
+    [Fact]
+    public void Job16_TappingTheSeaFloorPlaysItsTap()
+    {
+        Start();
+        ToLevel();
+        Said();
+        Run("tap SeaStar", "wait 0.2");
+        Assert.Equal("tap", Animation(Find("SeaStar")));
+        Run("tap SeaShell", "wait 0.2");
+        Assert.Equal("tap", Animation(Find("SeaShell")));
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(Said(), "sound: au_sound StarAndShell").Count);
+        Assert.Equal("idle", Animation(bear));
+        Run("wait 2.5");
+        Assert.Equal("idle", Animation(Find("SeaStar")));
+    }
+
+    [Fact]
+    public void Job17_PauseStopsTimeUntilPlayOrMenu()
+    {
+        Start();
+        ToLevel();
+        Said();
+        Run("tap Pause", "wait 0.3");
+        Assert.Equal(GameState.UIStates.Pause, GameState.uiState);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(State.uiPauseMenu.activeSelf);
+        Assert.Contains("sound: au_sound button", Said());
+        float time = GameState.gameTime;
+        Run("wait 2");
+        Assert.Equal(time, GameState.gameTime);
+        Run("tap Play", "wait 0.3");
+        Assert.Equal(GameState.UIStates.Game, GameState.uiState);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(State.uiPauseMenu.activeSelf);
+        Run("wait 1");
+        Assert.True(GameState.gameTime > time + 0.9f);
+
+        Run("tap Pause", "wait 0.3", "tap PauseMenuButton", "wait 1.5");
+        Assert.Equal(GameState.UIStates.SelectLevel, GameState.uiState);
+        Assert.Equal(1, Time.timeScale);
+    }
+}

@@ -80,15 +80,15 @@ public static class Play
     }
 
     /// <summary>
-    /// Casts toward the creature and holds it on the hook's path while the hook goes down, until
-    /// the condition holds or ten seconds pass.
+    /// Casts toward the creature (within the water band) and, once the hook is a unit down, holds
+    /// the creature on its path until the condition holds or ten seconds pass.
     /// </summary>
     public static bool Hook(GameObject creature, Func<bool> caught)
     {
-        Run("tap " + At(creature.transform.position.x, creature.transform.position.y));
+        Run("tap " + At(creature.transform.position.x, Math.Max(creature.transform.position.y, -3.4f)));
         for (int i = 0; i < 600 && !caught(); i++)
         {
-            if (FRod.rodState == FRod.FRodStates.HookDown) creature.transform.position = new Vector3(FRod.hookPosition.x, FRod.hookPosition.y, 0);
+            if (FRod.rodState == FRod.FRodStates.HookDown && State.gameRope.transform.localScale.y > 3.75f) creature.transform.position = new Vector3(FRod.hookPosition.x, FRod.hookPosition.y, 0);
             Commands.Wait(Engine.FrameTime);
         }
         return caught();
