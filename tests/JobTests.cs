@@ -418,3 +418,98 @@ public class LevelJobTests
         Assert.Equal(1, Time.timeScale);
     }
 }
+
+public class LevelEndJobTests
+{
+    private static GameObject bear => Find("GameBBear");
+
+    [Fact]
+    public void Job18_CatchingTheLastFishWinsAndSavesTheLevel()
+    {
+        Start();
+        ToLevel();
+        GameState.fishesCurrent = GameState.fishesMax - 1;
+        Said();
+        GameObject fish = null;
+        for (int i = 0; i < 30 && fish == null; i++) fish = Find("Fish" + i);
+        Assert.True(Hook(fish, () => FRod.hasFish));
+        Assert.True(WaitFor(() => Animation(bear) == "happy", 8));
+        Assert.Equal(GameState.UIStates.Win, GameState.uiState);
+        Assert.Contains("sound: au_sound SelectBBear", Said());
+        Assert.True(WaitFor(() => State.uiLevelEnd.activeSelf, 3));
+        Run("wait 0.1");
+        Assert.Contains("sound: au_sound Win", Said());
+        Assert.True(State.uiLevelEnd.transform.localScale.x < 0.5f);
+        Assert.True(State.uiNextLevel.activeSelf && Find("RewardStar") != null);
+        Assert.False(State.uiReplay.activeSelf);
+        Assert.Equal((2, 2), (GameState.currentLevel, GameState.maxLevel));
+        Assert.Equal("b002002l001001s1", PlayerPrefs.GetString("gameData"));
+
+        Run("wait 1", "tap NextLevel", "wait 1.5");
+        Assert.Equal(GameState.UIStates.SelectLevel, GameState.uiState);
+        Assert.True(WaitFor(() => SelectLevelBear.isBlockedReturn, 1));
+        Run("wait 1.1");
+        Assert.Equal(0, Vector2.Distance(Find("MapBBear").transform.position, Find(Scene.StarPrefix + 2).transform.position), 3);
+        Assert.True(WaitFor(() => GameState.uiState == GameState.UIStates.Game, 2));
+        Assert.Equal(2, GameState.currentLevel);
+
+        WinLevel();
+        Run("wait 1", "tap EndMenuButton", "wait 1.5");
+        Assert.Equal(GameState.UIStates.SelectLevel, GameState.uiState);
+        Assert.Equal(0, Vector2.Distance(Find("MapBBear").transform.position, Find(Scene.StarPrefix + 3).transform.position), 3);
+
+        Start("b025025l001001s1");
+        ToLevel();
+        WinLevel();
+        Assert.True(State.uiReplay.activeSelf);
+        Assert.False(State.uiNextLevel.activeSelf);
+        Run("wait 1", "tap Replay", "wait 1.5");
+        Assert.Equal(GameState.UIStates.Game, GameState.uiState);
+        Assert.Equal(25, GameState.currentLevel);
+        Assert.Equal("b025025l001001s1", PlayerPrefs.GetString("gameData"));
+    }
+
+    [Fact]
+    public void Job19_RunningOutOfTimeLosesTheLevel()
+    {
+        Start();
+        ToLevel();
+        Run("wait 60");
+        Assert.Equal(GameState.UIStates.Game, GameState.uiState);
+        Said();
+        Run("wait 10.2");
+        Assert.Equal(GameState.UIStates.Lose, GameState.uiState);
+        Assert.Contains("sound: au_sound Lose", Said());
+        Assert.True(State.uiLevelEnd.activeSelf && State.uiReplay.activeSelf);
+        Assert.False(State.uiNextLevel.activeSelf);
+        Assert.Equal("lose", Animation(State.uiBBear));
+        Assert.Equal(0, Find("UITimeFill").transform.localScale.x, 3);
+        Run("wait 1", "tap " + At(0, -1), "wait 0.1");
+        Assert.Equal("idle", Animation(bear));
+
+        Run("tap Replay", "wait 1.5");
+        Assert.Equal(GameState.UIStates.Game, GameState.uiState);
+        Assert.InRange(GameState.gameTime, 0, 1.5f);
+        Assert.Equal(1, GameState.currentLevel);
+        Run("wait 70", "wait 1", "tap EndMenuButton", "wait 1.5");
+        Assert.Equal(GameState.UIStates.SelectLevel, GameState.uiState);
+        Assert.Equal("b001001l001001s1", PlayerPrefs.GetString("gameData"));
+    }
+
+    [Fact]
+    public void Job20_ProgressOutlivesTheRun()
+    {
+        Start("b001001l003003s1");
+        ToLevel();
+        WinLevel();
+        Start("kept");
+        ToMap();
+        Assert.Equal((2, 2), (GameState.currentLevel, GameState.maxLevel));
+        Assert.Equal(1, Alpha(Find(Scene.StarPrefix + 2)));
+        Assert.Equal(0.5f, Alpha(Find(Scene.StarPrefix + 3)));
+        Assert.Equal("b002002l003003s1", PlayerPrefs.GetString("gameData"));
+        Run("tap Return", "wait 1");
+        ToMap("LBear");
+        Assert.Equal((3, 3), (GameState.currentLevel, GameState.maxLevel));
+    }
+}
