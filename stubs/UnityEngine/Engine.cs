@@ -169,7 +169,7 @@ namespace UnityEngine
         private static List<MonoBehaviour> behaviours()
         {
             List<MonoBehaviour> list = new List<MonoBehaviour>();
-            foreach (GameObject o in objects) if (!o.destroyed) list.AddRange(o.components.OfType<MonoBehaviour>());
+            foreach (GameObject o in objects) if (!o.destroyed && !o.dying) list.AddRange(o.components.OfType<MonoBehaviour>());
             return list;
         }
 
@@ -183,8 +183,10 @@ namespace UnityEngine
 
         internal static void destroyAtFrameEnd(Object obj)
         {
-            if (obj is GameObject o) toDestroy.Add(o);
-            else if (obj is Component c) toDestroy.Add(c.gameObject);
+            GameObject o = obj as GameObject ?? (obj as Component).gameObject;
+            // Marked now, so it gets no Start or Update before it goes at the end of the frame.
+            o.dying = true;
+            toDestroy.Add(o);
         }
 
         /// <summary>

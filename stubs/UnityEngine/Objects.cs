@@ -42,6 +42,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
+        internal bool dying;
         public Transform transform { get; }
         public string tag = "Untagged";
         public bool activeSelf { get; internal set; } = true;
