@@ -73,6 +73,8 @@ public class RuleTests
         GameObject fish = null;
         for (int i = 0; i < 30 && fish == null; i++) fish = Find("Fish" + i);
         Assert.True(Hook(fish, () => FRod.hasFish));
+        Assert.Equal((int)fish.GetComponent<Fish>().fishType, FRod.fishType);
+        Assert.Equal(FRod.hookPosition.x, fish.transform.position.x, 0);
     }
 
     [Fact]
