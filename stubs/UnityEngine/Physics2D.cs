@@ -49,8 +49,8 @@ namespace UnityEngine
         internal override float distance(Vector2 point)
         {
             Vector2 c = center, h = halfExtents;
-            float dx = Math.Max(0, Math.Abs(point.x - c.x) - h.x), dy = Math.Max(0, Math.Abs(point.y - c.y) - h.y);
-            return Math.Max(Math.Abs(point.x - c.x) - h.x, Math.Abs(point.y - c.y) - h.y) <= 0 ? -1 : (float)Math.Sqrt(dx * dx + dy * dy);
+            float dx = Math.Abs(point.x - c.x) - h.x, dy = Math.Abs(point.y - c.y) - h.y;
+            return dx <= 0 && dy <= 0 ? Math.Max(dx, dy) : (float)Math.Sqrt(Math.Max(dx, 0) * Math.Max(dx, 0) + Math.Max(dy, 0) * Math.Max(dy, 0));
         }
     }
 
@@ -107,8 +107,9 @@ namespace UnityEngine
             contacts.UnionWith(now);
             foreach ((Collider2D a, Collider2D b) in entered)
             {
-                if (a.live && b.live) a.gameObject.SendMessage("OnTriggerEnter2D", b);
-                if (a.live && b.live) b.gameObject.SendMessage("OnTriggerEnter2D", a);
+                if (!a.live || !b.live) continue;
+                a.gameObject.SendMessage("OnTriggerEnter2D", b);
+                b.gameObject.SendMessage("OnTriggerEnter2D", a);
             }
         }
 
