@@ -303,7 +303,7 @@ public static class Scene
         bear.hook = gs.gameHook.GetComponent<SpriteRenderer>();
         // boatSpeed is a step per frame; the whale drag is boatSpeed times the multiplier per second.
         bear.boatSpeed = 0.004f;
-        bear.speedMultiplierWhale = 100;
+        bear.speedMultiplierWhale = 50;
         bear.minHorBorder = -0.6f;
         bear.maxHorBorder = 0.6f;
         bear.changeHorTimer = 4;
