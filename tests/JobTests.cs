@@ -213,15 +213,6 @@ public class LevelJobTests
 {
     private static GameObject bear => Find("GameBBear");
 
-    private static GameObject firstActive(string prefix, int count)
-    {
-        for (int i = 0; i < count; i++)
-        {
-            if (Find(prefix + i) != null) return Find(prefix + i);
-        }
-        return null;
-    }
-
     private static bool backToFishing() => FRod.rodState == FRod.FRodStates.Waiting && Bear.bearState == Bear.bearStates.Waiting && Animation(bear) == "idle" && FRod.isHook;
 
     [Fact]
@@ -258,7 +249,7 @@ public class LevelJobTests
         ToLevel();
         Assert.Equal(4, GameState.activeFishes);
         Said();
-        GameObject fish = firstActive("Fish", 30);
+        GameObject fish = FirstFish();
         Assert.True(Hook(fish, () => FRod.hasFish));
         Run("wait 0.1");
         Assert.Equal("pull_1", Animation(bear));
@@ -430,8 +421,7 @@ public class LevelEndJobTests
         ToLevel();
         GameState.fishesCurrent = GameState.fishesMax - 1;
         Said();
-        GameObject fish = null;
-        for (int i = 0; i < 30 && fish == null; i++) fish = Find("Fish" + i);
+        GameObject fish = FirstFish();
         Assert.True(Hook(fish, () => FRod.hasFish));
         Assert.True(WaitFor(() => Animation(bear) == "happy", 8));
         Assert.Equal(GameState.UIStates.Win, GameState.uiState);

@@ -59,6 +59,18 @@ public static class Play
 
     public static GameObject Find(string name) => GameObject.Find(name);
     public static GameState State => GameState.gameState;
+
+    /// <summary>
+    /// The first of the level's fish that is out swimming.
+    /// </summary>
+    public static GameObject FirstFish()
+    {
+        for (int i = 0; i < 30; i++)
+        {
+            if (Find("Fish" + i) != null) return Find("Fish" + i);
+        }
+        return null;
+    }
     public static string Animation(GameObject o) => o.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName;
     public static float Alpha(GameObject o) => o.GetComponent<SpriteRenderer>().color.a;
 

@@ -70,8 +70,7 @@ public class RuleTests
         ToLevel();
         GameObject bear = Find("GameBBear");
         bear.transform.position = new Vector3(1.3f, bear.transform.position.y, 0);
-        GameObject fish = null;
-        for (int i = 0; i < 30 && fish == null; i++) fish = Find("Fish" + i);
+        GameObject fish = FirstFish();
         Assert.True(Hook(fish, () => FRod.hasFish));
         Assert.Equal((int)fish.GetComponent<Fish>().fishType, FRod.fishType);
         Assert.Equal(FRod.hookPosition.x, fish.transform.position.x, 0);
