@@ -67,8 +67,8 @@ public class SecondaryFishes : MonoBehaviour, IMovement
     private float dY;
 
     /// <summary>
-    /// Shared across all instances; only Whale, Shark and Turtle write here, so with several of
-    /// them active the last one updated each frame wins.
+    /// Shared across all instances; only the hooked Whale, Shark or Turtle writes here, so the line
+    /// and the pull follow the creature that is caught.
     /// </summary>
     public static Vector3 fishPosition;
     public static Vector3 fishRotation;
@@ -82,7 +82,7 @@ public class SecondaryFishes : MonoBehaviour, IMovement
     {
         this.move();
 
-        if (this.secondaryFishType == SceneSecondaryFishType.Whale || this.secondaryFishType == SceneSecondaryFishType.Shark || this.secondaryFishType == SceneSecondaryFishType.Turtle)
+        if (this.isCatched && (this.secondaryFishType == SceneSecondaryFishType.Whale || this.secondaryFishType == SceneSecondaryFishType.Shark || this.secondaryFishType == SceneSecondaryFishType.Turtle))
         {
             this.getFishPositionDirection();
         }

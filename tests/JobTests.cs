@@ -315,6 +315,9 @@ public class LevelJobTests
         Assert.Equal(Bear.bearStates.Swim, Bear.bearState);
         Assert.Equal(FRod.FRodStates.FollowWhale, FRod.rodState);
         Assert.Equal(shark.transform.rotation.eulerAngles.y == 180 ? Vector3.left : Vector3.right, Bear.bearDirection);
+        Assert.True(Find("Turtle(Clone)").activeSelf && Find("Whale(Clone)").activeSelf);
+        Run("wait 0.5");
+        Assert.True(Vector2.Distance(State.gameHook.transform.position, shark.transform.position) < 0.2f);
         Assert.True(WaitFor(() => Animation(bear) == "shark", 10));
         Assert.True(WaitFor(backToFishing, 5));
         Assert.False(FRod.hasFish);
