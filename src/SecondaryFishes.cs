@@ -243,14 +243,14 @@ public class SecondaryFishes : MonoBehaviour, IMovement
     }
 
     /// <summary>
-    /// Translate runs in local space, so with a 180 degree Y rotation left here still moves the
-    /// fish on screen consistently with its facing.
+    /// Translate runs in local space, where right is the way the fish faces under either Y
+    /// rotation, so both facings get right; left would swim it backwards.
     /// </summary>
     public void setHorizontalRandDir(ref Vector2 direction)
     {
         if (this.gameObject.transform.rotation.eulerAngles.y == 180)
         {
-            direction = Vector2.left;
+            direction = Vector2.right;
         }
         else
         {

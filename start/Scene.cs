@@ -358,8 +358,6 @@ public static class Scene
         secondary.rigidBody = go.AddComponent<Rigidbody2D>();
         Box(go, 0.5f, 0.35f);
         Movement(secondary, -0.5f, 0.125f, -1, 1, 0.05f, 0.1f, 0.2f, 0.4f, 3);
-        // They turn at the borders by their facing; the direction is drawn once, at the start.
-        secondary.changeHorTimer = 1000;
         secondary.speedPerLevelMultiplier = 20;
         return go;
     }

@@ -337,6 +337,7 @@ public class LevelJobTests
         Assert.True(State.gameRope.transform.localScale.y <= 0);
 
         GameObject diver = Find("Diver(Clone)");
+        diver.transform.rotation = Quaternion.Euler(0, 180, 0);
         Assert.True(Hook(diver, () => Animation(diver) == "cut"));
         Run("wait 0.1");
         Assert.Contains("sound: au_sound Diver", Said());
@@ -344,7 +345,7 @@ public class LevelJobTests
         Assert.True(WaitFor(() => Animation(diver) == "swim", 3));
         Vector3 at = diver.transform.position;
         Run("wait 1");
-        Assert.NotEqual(at.x, diver.transform.position.x);
+        Assert.True(diver.transform.position.x < at.x);
         Assert.True(WaitFor(backToFishing, 5));
     }
 
