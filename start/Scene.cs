@@ -190,7 +190,7 @@ public static class Scene
         gs.fishesPoolPref = Obj("FishesPoolPref", prefabs, 0, 0);
         SpawnFishes spawnFishes = Obj("SpawnFishes", gs.fishesPoolPref.transform, 0, 0).AddComponent<SpawnFishes>();
         spawnFishes.Fishes = fishes;
-        spawnFishes.quantity = 30;
+        spawnFishes.quantity = 64;
         spawnFishes.respawnPeriod = 3;
         spawnFishes.speedPerLevelMultiplier = 10;
         Obj("SpawnSecondary", gs.fishesPoolPref.transform, 0, 0).AddComponent<SpawnSecondary>().Secondary = secondary;
@@ -316,7 +316,7 @@ public static class Scene
         rod.collider = gs.gameHook.GetComponent<BoxCollider2D>();
         rod.spriteRenderer = gs.gameHook.GetComponent<SpriteRenderer>();
         rod.StarPosition = gs.uiStar.transform;
-        rod.fishingSpeed = 20;
+        rod.fishingSpeed = 50;
         Rope rope = go.AddComponent<Rope>();
         rope.skAnimation = skeleton;
         rope.rope = gs.gameRope;
@@ -345,7 +345,7 @@ public static class Scene
         fish.star = Obj("Star", go.transform, 0, 0, false);
         fish.starSprite = Sprite(fish.star);
         Movement(fish, -0.5f, 0.125f, -1.1f, 1.1f, 0.05f, 0.15f, 0.3f, 0.6f, 2);
-        fish.speedPerLevelMultiplier = 10;
+        fish.speedPerLevelMultiplier = 20;
         return go;
     }
 

@@ -92,7 +92,7 @@ public class MenuJobTests
         Run("tap BBear", "wait 0.3");
         Assert.Contains("sound: au_sound SelectBBear", Said());
         Assert.Equal("tap", Animation(Find("BBear")));
-        Run("wait 2.4");
+        Run("wait 1.9");
         Assert.True(Alpha(Find("Fader")) > 0);
         Assert.Equal(GameState.UIStates.MainMenu, GameState.uiState);
         Run("wait 2");
@@ -227,7 +227,7 @@ public class LevelJobTests
 
         Run("tap " + At(0.5f, -0.5f), "wait 0.1");
         Assert.Equal("toFish", Animation(bear));
-        Run("wait 2.1");
+        Run("wait 1.5");
         Assert.Equal(FRod.FRodStates.HookDown, FRod.rodState);
         Assert.True(State.gameRope.transform.localScale.y > 0);
         Run("tap " + At(-1, -1), "wait 0.1");
@@ -339,7 +339,6 @@ public class LevelJobTests
         GameObject diver = Find("Diver(Clone)");
         diver.transform.rotation = Quaternion.Euler(0, 180, 0);
         Assert.True(Hook(diver, () => Animation(diver) == "cut"));
-        Run("wait 0.1");
         Assert.Contains("sound: au_sound Diver", Said());
         Assert.Equal(FRod.FRodStates.HookUp, FRod.rodState);
         Assert.True(WaitFor(() => Animation(diver) == "swim", 3));

@@ -65,7 +65,7 @@ public static class Play
     /// </summary>
     public static GameObject FirstFish()
     {
-        for (int i = 0; i < 30; i++)
+        for (int i = 0; i < 64; i++)
         {
             if (Find("Fish" + i) != null) return Find("Fish" + i);
         }

@@ -50,7 +50,7 @@ public class RuleTests
         Start("b021021l001001s1");
         ToLevel();
         List<GameObject> fish = SpawnFishes.rightQueue.Concat(SpawnFishes.leftQueue).ToList();
-        Assert.Equal(26, fish.Count);
+        Assert.Equal(60, fish.Count);
         // Level 21 draws from the last seven kinds of fish.
         Assert.All(fish, f => Assert.InRange((int)f.GetComponent<Fish>().fishType, 14, 20));
 

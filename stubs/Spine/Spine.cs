@@ -20,7 +20,7 @@ namespace Spine
         /// <summary>
         /// The one length of every placeholder animation, in seconds.
         /// </summary>
-        public const float AnimationLength = 2f;
+        public const float AnimationLength = 1.5f;
         private readonly Dictionary<int, TrackEntry> current = new Dictionary<int, TrackEntry>();
         private readonly Dictionary<int, Queue<TrackEntry>> queued = new Dictionary<int, Queue<TrackEntry>>();
 
