@@ -244,18 +244,11 @@ public class SecondaryFishes : MonoBehaviour, IMovement
 
     /// <summary>
     /// Translate runs in local space, where right is the way the fish faces under either Y
-    /// rotation, so both facings get right; left would swim it backwards.
+    /// rotation; left would swim it backwards.
     /// </summary>
     public void setHorizontalRandDir(ref Vector2 direction)
     {
-        if (this.gameObject.transform.rotation.eulerAngles.y == 180)
-        {
-            direction = Vector2.right;
-        }
-        else
-        {
-            direction = Vector2.right;
-        }
+        direction = Vector2.right;
     }
 
     public void setVerticalRandDir(ref Vector2 direction)
