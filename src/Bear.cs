@@ -157,7 +157,7 @@ public class Bear : MonoBehaviour
 	}
 	void swim ()
 	{
-		if (transform.position.x >= -WorldBorders.borders.x * minHorBorder || transform.position.x <= WorldBorders.borders.x * maxHorBorder) {
+		if (transform.position.x >= WorldBorders.borders.x * minHorBorder && transform.position.x <= WorldBorders.borders.x * maxHorBorder) {
 			// Unlike boatMove, this uses deltaTime, so the speed is boatSpeed times
 			// speedMultiplierWhale in units per second.
 			transform.Translate (bearDirection * (boatSpeed * speedMultiplierWhale) * Time.deltaTime);

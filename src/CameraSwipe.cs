@@ -39,11 +39,11 @@ public class CameraSwipe : MonoBehaviour
                 if (startPos.x > endPos.x)
                 {
                     dX = startPos.x - endPos.x;
-                    // Stops moving once x is within 0.15 of the limit. The check uses the current
-                    // position, so one frame can overshoot slightly.
+                    // Stops moving once x is within 0.15 of the limit, and a long move in one frame
+                    // stops at the limit itself.
                     if (GameState.gameState.bgPicture.localPosition.x > pointRight + 0.15f)
                     {
-                        GameState.gameState.bgPicture.localPosition = new Vector3(position.x - (startPos.x - endPos.x) / 3.0f, position.y, position.z);
+                        GameState.gameState.bgPicture.localPosition = new Vector3(Mathf.Max(position.x - (startPos.x - endPos.x) / 3.0f, pointRight), position.y, position.z);
                     }
                 }
                 else
@@ -53,7 +53,7 @@ public class CameraSwipe : MonoBehaviour
                     // right past the origin.
                     if (GameState.gameState.bgPicture.localPosition.x < -0.15f)
                     {
-                        GameState.gameState.bgPicture.localPosition = new Vector3(position.x - (startPos.x - endPos.x) / 3.0f, position.y, position.z);
+                        GameState.gameState.bgPicture.localPosition = new Vector3(Mathf.Min(position.x - (startPos.x - endPos.x) / 3.0f, 0), position.y, position.z);
                     }
                 }
             }

@@ -40,8 +40,13 @@ public class SelectLevelStarIdle : MonoBehaviour
             currentTime += Time.deltaTime;
             yield return null;
         }
+        // The loop stops short of t = 1, so the rest pose is set exactly before the next cycle
+        // reads it.
+        this.gameObject.transform.localScale = startScale;
+        this.gameObject.transform.localRotation = Quaternion.Euler(startRotation);
 
-        // Restarts itself to loop with freshly rolled timing, scale and angle each cycle.
-        yield return this.StartCoroutine("idle");
+        // Starts a fresh run with newly rolled timing, scale and angle, and ends this one, so the
+        // runs do not nest.
+        this.StartCoroutine("idle");
     }
 }

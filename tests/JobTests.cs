@@ -318,6 +318,12 @@ public class LevelJobTests
         Assert.True(Find("Turtle(Clone)").activeSelf && Find("Whale(Clone)").activeSelf);
         Run("wait 0.5");
         Assert.True(Vector2.Distance(State.gameHook.transform.position, shark.transform.position) < 0.2f);
+        // Dragged past its border, the boat stops there and only drifts back.
+        float border = WorldBorders.borders.x * bear.GetComponent<Bear>().maxHorBorder;
+        bear.transform.position = new Vector3((border + 0.05f) * Bear.bearDirection.x, bear.transform.position.y, 0);
+        Run("wait 0.5");
+        Assert.Equal(Bear.bearStates.Swim, Bear.bearState);
+        Assert.InRange(bear.transform.position.x, -border - 0.01f, border + 0.01f);
         Assert.True(WaitFor(() => Animation(bear) == "shark", 10));
         Assert.True(WaitFor(backToFishing, 5));
         Assert.False(FRod.hasFish);

@@ -137,6 +137,8 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public static float Clamp01(float value) => value < 0 ? 0 : value > 1 ? 1 : value;
+        public static float Min(float a, float b) => Math.Min(a, b);
+        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Repeat(float t, float length) => Math.Max(0, Math.Min(length, t - (float)Math.Floor(t / length) * length));
