@@ -240,28 +240,28 @@ public class Bear : MonoBehaviour
 		animation = bearAnimation.state.SetAnimation(0, "pull_1", true);
 		yield return new WaitWhile (() => FRod.rodState == FRod.FRodStates.HookUp);
 		FRod.rodState = FRod.FRodStates.Stop;
-		if (FRod.fishType == 101) {
+		if (FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Shoe) {
 			C_Audio.f_Play (4);
 			hook.sortingOrder = 1;
 			animation = bearAnimation.state.SetAnimation(0, "shoe", false);
 			yield return new WaitForSpineAnimationComplete (animation);
 			hook.sortingOrder = 2;
 			idle ();
-		} else if (FRod.fishType == 110) {
+		} else if (FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Can1) {
 			C_Audio.f_Play (4);
 			hook.sortingOrder = 1;
 			animation = bearAnimation.state.SetAnimation(0, "can1", false);
 			yield return new WaitForSpineAnimationComplete (animation);
 			hook.sortingOrder = 2;
 			idle ();
-		} else if (FRod.fishType == 111) {
+		} else if (FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Can2) {
 			C_Audio.f_Play (4);
 			hook.sortingOrder = 1;
 			animation = bearAnimation.state.SetAnimation(0, "can2", false);
 			yield return new WaitForSpineAnimationComplete (animation);
 			hook.sortingOrder = 2;
 			idle ();
-		} else if (FRod.fishType == 104) {
+		} else if (FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Jellyfish) {
 			// The sound depends on which character is playing; any other player state plays none.
 			if (GameState.playerState == GameState.PlayerStates.BBear) {
 				C_Audio.f_Play (7);
@@ -273,7 +273,7 @@ public class Bear : MonoBehaviour
 			yield return new WaitForSpineAnimationComplete (animation);
 			hook.sortingOrder = 2;
 			idle ();
-		} else if (FRod.fishType == 107) {
+		} else if (FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Octopus) {
 			if (GameState.playerState == GameState.PlayerStates.BBear) {
 				C_Audio.f_Play (7);
 			} else if (GameState.playerState == GameState.PlayerStates.LBear) {
@@ -371,12 +371,12 @@ public class Bear : MonoBehaviour
 
 	public static bool  comparePositions ()
 	{
-		// Only fish types 102, 105 and 109 are gated; every other type returns true at once. For
-		// these types the result is false while a fish rotated 180 is still right of the bear, or
-		// one rotated 0 is still left of FRod.anchorPosition. For example, rotation 180 with the
+		// Only the Shark, Whale and Turtle types are gated; every other type returns true at once.
+		// For these types the result is false while a fish rotated 180 is still right of the bear,
+		// or one rotated 0 is still left of FRod.anchorPosition. For example, rotation 180 with the
 		// bear at x 1 gives false for a fish at x 3 and true for one at x 0.5. Rotations other
 		// than exactly 0 or 180 always pass.
-		if (FRod.fishType == 102 || FRod.fishType == 105 || FRod.fishType == 109) {
+		if (FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Shark || FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Whale || FRod.fishType == (int)SecondaryFishes.SceneSecondaryFishType.Turtle) {
 			if ((SecondaryFishes.fishRotation.y == 180 && bearPosition.x < SecondaryFishes.fishPosition.x) || (SecondaryFishes.fishRotation.y == 0 && FRod.anchorPosition.x > SecondaryFishes.fishPosition.x)) {
 				return false;
 			} else {

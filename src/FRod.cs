@@ -68,12 +68,12 @@ public class FRod : MonoBehaviour
             break;
 
             // The hook collider is only live while the hook is descending, and stays off when
-            // fishType is 105.
+            // fishType is Whale.
             case FRodStates.HookDown:
                 hookDown();
                 switch(fishType)
                 {
-                    case 105:
+                    case (int)SecondaryFishes.SceneSecondaryFishType.Whale:
                         collider.enabled = false;
                     break;
                     
@@ -306,7 +306,7 @@ public class FRod : MonoBehaviour
     }
 
     /// <summary>
-    /// Keeps the rope aimed at and stretched toward a moving fish; only fish types 102, 105 and 109
+    /// Keeps the rope aimed at and stretched toward a moving fish; only the Shark, Whale and Turtle
     /// update the angle and distance, and other types keep the last values.
     /// </summary>
     private void followFish()
@@ -315,7 +315,7 @@ public class FRod : MonoBehaviour
         hook.transform.Rotate(0, 0, -angle);
         rope.transform.Rotate(0, 0, -angle);
         
-        if(fishType == 102 || fishType == 105 || fishType == 109)
+        if(fishType == (int)SecondaryFishes.SceneSecondaryFishType.Shark || fishType == (int)SecondaryFishes.SceneSecondaryFishType.Whale || fishType == (int)SecondaryFishes.SceneSecondaryFishType.Turtle)
         {
             angle = getAngleToFish(SecondaryFishes.fishPosition.x, SecondaryFishes.fishPosition.y);
         }
@@ -325,7 +325,7 @@ public class FRod : MonoBehaviour
 
         setHookPosition();
         
-        if(fishType == 102 || fishType == 105 || fishType == 109)
+        if(fishType == (int)SecondaryFishes.SceneSecondaryFishType.Shark || fishType == (int)SecondaryFishes.SceneSecondaryFishType.Whale || fishType == (int)SecondaryFishes.SceneSecondaryFishType.Turtle)
         {
             getFishDistance();
         }
@@ -344,7 +344,7 @@ public class FRod : MonoBehaviour
         
         // Snapping the hook onto the fish after scaling hides any gap between the rope end and the
         // fish.
-        if(fishType == 102 || fishType == 105 || fishType == 109)
+        if(fishType == (int)SecondaryFishes.SceneSecondaryFishType.Shark || fishType == (int)SecondaryFishes.SceneSecondaryFishType.Whale || fishType == (int)SecondaryFishes.SceneSecondaryFishType.Turtle)
         {
             hook.transform.position = SecondaryFishes.fishPosition;
         }
