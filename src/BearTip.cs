@@ -58,7 +58,7 @@ public class BearTip : MonoBehaviour
 		hasTip = true;
 		float currentTime = 0f;
 		float maxTime = 1f;
-		Vector3 maxScale = new Vector3 (1f, 1f, 1f);
+		Vector3 maxScale = Vector3.one;
 		Vector3 minScale = new Vector3 (0.8f, 0.8f, 1f);
 		yield return new WaitForSeconds (2f);
 		hand.SetActive (true);

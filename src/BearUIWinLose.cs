@@ -83,7 +83,7 @@ public class BearUIWinLose : MonoBehaviour
         float currentTime = 0.0f;
         float maxTime = 1.0f;
         Vector3 startScale = new Vector3(0.1f, 0.1f, 0.1f);
-        Vector3 endScale = new Vector3(1.0f, 1.0f, 1.0f);
+        Vector3 endScale = Vector3.one;
         while(currentTime <= maxTime)
         {
             gameObject.transform.localScale = Vector3.Lerp(startScale, endScale, currentTime / maxTime);

@@ -264,7 +264,7 @@ public class Fish : MonoBehaviour, IMovement
         Quaternion startRotation = transform.localRotation;
         Quaternion endRotation = Quaternion.Euler(0, startRotation.eulerAngles.y, 180);
         Vector3 startScale = transform.localScale;
-        Vector3 endScale = new Vector3(startScale.x * 0.5f, startScale.y * 0.5f, startScale.z * 1);
+        Vector3 endScale = new Vector3(startScale.x * 0.5f, startScale.y * 0.5f, startScale.z);
         float currentTime = 0.0f;
         float maxTime = 0.63f;
         float zPos = transform.position.z;
@@ -302,7 +302,7 @@ public class Fish : MonoBehaviour, IMovement
         Vector3 starFromPosition = transform.position;
         Vector3 starToPosition = FRod.uiStarPosition;
         Vector3 startScale = star.transform.localScale;
-        Vector3 endScale = new Vector3(startScale.x * 0.75f, startScale.y * 0.75f, startScale.z * 1);
+        Vector3 endScale = new Vector3(startScale.x * 0.75f, startScale.y * 0.75f, startScale.z);
         Quaternion startRotation = transform.rotation;
         Quaternion endRotation = Quaternion.Euler(startRotation.eulerAngles.x, startRotation.eulerAngles.y, setStarRotation(transform.rotation.eulerAngles.y, direction));
         float currentTime = 0.0f;

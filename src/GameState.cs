@@ -130,7 +130,7 @@ public class GameState : MonoBehaviour
         mc_audio.f_Init();
         // Aligns the level-select background's x position with the screen's left edge in world
         // space.
-        backSelectLevel.transform.position = new Vector3(Camera.main.ScreenToWorldPoint(new Vector3(0 ,0 ,0)).x, backSelectLevel.transform.position.y, backSelectLevel.transform.position.z);
+        backSelectLevel.transform.position = new Vector3(Camera.main.ScreenToWorldPoint(Vector3.zero).x, backSelectLevel.transform.position.y, backSelectLevel.transform.position.z);
         
         // Save format: 'b' then two 3-digit fields for the first bear, 'l' then two for the
         // second, then an 's' field; setLevelNumber reads fixed offsets, so the layout must stay
@@ -297,7 +297,7 @@ public class GameState : MonoBehaviour
         {
             Destroy(GameObject.Find("FishesPool"),0);
         }
-        GameObject tmp = Instantiate(fishesPoolPref, new Vector3(0,0,0), Quaternion.identity);
+        GameObject tmp = Instantiate(fishesPoolPref, Vector3.zero, Quaternion.identity);
         tmp.transform.SetParent(GameObj.transform);
         tmp.name = "FishesPool";
     }

@@ -218,7 +218,7 @@ public class SecondaryFishes : MonoBehaviour, IMovement
         //check borders Hor
         if (this.gameObject.transform.position.x <= WorldBorders.borders.x * min)
         {
-            this.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+            this.gameObject.transform.rotation = Quaternion.Euler(Vector3.zero);
         }
         else if (this.gameObject.transform.position.x >= WorldBorders.borders.x * max)
         {

@@ -12,7 +12,7 @@ public class SelectLevelStarIdle : MonoBehaviour
         // Resets transform on enable so a half-finished sway from before deactivation does not
         // become the new rest pose.
         this.gameObject.transform.localRotation = Quaternion.Euler(Vector3.zero);
-        this.gameObject.transform.localScale = new Vector3(1, 1, 1);
+        this.gameObject.transform.localScale = Vector3.one;
         this.StartCoroutine("idle");
     }
 

@@ -180,7 +180,7 @@ public class SpawnFishes : MonoBehaviour
 
                 //условие выбора рыбы (RIGHT dir)
                 rotation = fishesList[index].transform.rotation;
-            } while (rotation.eulerAngles == new Vector3(0, 0, 0));
+            } while (rotation.eulerAngles == Vector3.zero);
             return index;
         }
 
