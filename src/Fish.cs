@@ -298,13 +298,12 @@ public class Fish : MonoBehaviour, IMovement
     IEnumerator throwStar()
     {
         star.SetActive(true);
-        float direction = 0;
         Vector3 starFromPosition = transform.position;
         Vector3 starToPosition = FRod.uiStarPosition;
         Vector3 startScale = star.transform.localScale;
         Vector3 endScale = new Vector3(startScale.x * 0.75f, startScale.y * 0.75f, startScale.z);
         Quaternion startRotation = transform.rotation;
-        Quaternion endRotation = Quaternion.Euler(startRotation.eulerAngles.x, startRotation.eulerAngles.y, setStarRotation(transform.rotation.eulerAngles.y, direction));
+        Quaternion endRotation = Quaternion.Euler(startRotation.eulerAngles.x, startRotation.eulerAngles.y, setStarRotation(transform.rotation.eulerAngles.y));
         float currentTime = 0.0f;
         float maxTime = 1f;
         while (currentTime <= maxTime)
@@ -320,15 +319,13 @@ public class Fish : MonoBehaviour, IMovement
         star.SetActive(false);
     }
 
-    float setStarRotation(float yRotation, float dir)
+    float setStarRotation(float yRotation)
     {
         if (yRotation == 180)
         {
-            dir = -180;
-            return dir;
+            return -180;
         }
-        dir = 180;
-        return dir;
+        return 180;
     }
 
     /// <summary>

@@ -23,9 +23,9 @@ public class GameProgressBar : MonoBehaviour
     private void updateProgress()
     {
         GameState.isCounterUpdated = true;
-        // The float casts avoid integer division; fishesMax must be nonzero, which
+        // The float cast avoids integer division; fishesMax must be nonzero, which
         // setLevelParameters ensures with at least 7.
-        float progress = (float) GameState.fishesCurrent / (float) GameState.fishesMax;
+        float progress = (float) GameState.fishesCurrent / GameState.fishesMax;
         // 66.5 is the fill's x scale when full; 3 of 7 fish gives about 28.5.
         mhTransform.localScale = new Vector3(progress * 66.5f, 1, 1);
         valueEdgeTransform.position = nodeTransform.position;

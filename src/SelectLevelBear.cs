@@ -81,15 +81,13 @@ public class SelectLevelBear : MonoBehaviour
 
     private float getAngleToStar(float pX, float pY)
     {
-        Vector2 dir = this.gameObject.transform.position;
-        float deltaY = dir.y - pY;
-        float deltaX = dir.x - pX;
+        Vector2 position = this.gameObject.transform.position;
+        float deltaY = position.y - pY;
+        float deltaX = position.x - pX;
         float angleInRad = Mathf.Atan2(deltaY, deltaX);
         // Atan2 of the bear-to-star delta points away from the star; adding 180 turns it toward
         // the star.
-        float angleInDegree = (float)SelectLevelBear.toDegrees(angleInRad) + 180f;
-
-        return angleInDegree;
+        return (float)SelectLevelBear.toDegrees(angleInRad) + 180f;
     }
 	
 	public static double toDegrees(double angrad){

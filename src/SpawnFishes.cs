@@ -210,8 +210,6 @@ public class SpawnFishes : MonoBehaviour
     private int getRandomPosition()
     {
         //set position
-        int index = Random.Range(0, SpawnSecondary.Positions.Count);
-
-        return index;
+        return Random.Range(0, SpawnSecondary.Positions.Count);
     }
 }
