@@ -110,15 +110,15 @@ public class FRod : MonoBehaviour
         if(isHook == false)
         {
             collider.enabled = false;
-            Color tmp = spriteRenderer.color;
-            tmp.a = 0f;
-            spriteRenderer.color = tmp;
+            Color color = spriteRenderer.color;
+            color.a = 0f;
+            spriteRenderer.color = color;
         }
         else if(isHook == true)
         {
-            Color tmp = spriteRenderer.color;
-            tmp.a = 1f;
-            spriteRenderer.color = tmp;
+            Color color = spriteRenderer.color;
+            color.a = 1f;
+            spriteRenderer.color = color;
         }
 
         getThrowBone();

@@ -297,9 +297,9 @@ public class GameState : MonoBehaviour
         {
             Destroy(GameObject.Find("FishesPool"),0);
         }
-        GameObject tmp = Instantiate(fishesPoolPref, Vector3.zero, Quaternion.identity);
-        tmp.transform.SetParent(GameObj.transform);
-        tmp.name = "FishesPool";
+        GameObject fishesPool = Instantiate(fishesPoolPref, Vector3.zero, Quaternion.identity);
+        fishesPool.transform.SetParent(GameObj.transform);
+        fishesPool.name = "FishesPool";
     }
 
     public void setUI()

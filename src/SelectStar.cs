@@ -9,13 +9,13 @@ public class SelectStar : MonoBehaviour
     public GameObject controller;
     public CircleCollider2D collider;
     private bool isSelected;
-    private int name;
+    private int level;
 
     private void Start()
     {
         // Level number is read from the object name after its first 11 characters, so star objects
         // must follow that naming.
-        this.name = int.Parse(this.gameObject.name.Substring(11));
+        this.level = int.Parse(this.gameObject.name.Substring(11));
     }
 
     private void Update()
@@ -23,7 +23,7 @@ public class SelectStar : MonoBehaviour
         // Only stars below maxLevel are selectable, and not during a swipe, a bear walk or another
         // button press.
         if (Input.GetMouseButtonUp(0) && this.collider.OverlapPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition))
-            && !this.isSelected && name < GameState.maxLevel + 1 && name != GameState.maxLevel && !CameraSwipe.isBlocked
+            && !this.isSelected && this.level < GameState.maxLevel + 1 && this.level != GameState.maxLevel && !CameraSwipe.isBlocked
             && !CameraSwipe.isScrolling && CameraSwipe.dX <= 0.1f && !GameState.isAnyButtonPressed)
         {
             GameState.isAnyButtonPressed = true;
@@ -35,7 +35,7 @@ public class SelectStar : MonoBehaviour
     private void selectStar()
     {
         C_Audio.f_Play(17);
-        GameState.currentLevel = this.name;
+        GameState.currentLevel = this.level;
         C_Fader.f_Start(this.gameObject, "onNextScene", 1);
         this.isSelected = false;
     }

@@ -91,23 +91,23 @@ public class SpawnFishes : MonoBehaviour
         for (int i = 0; i < quantity; i++)
         {
             // Int Range excludes max, so setRange must keep max within Fishes.Length.
-            GameObject sprite = Instantiate(this.Fishes[Random.Range(minRange, maxRange)], new Vector3(-1 * j * WorldBorders.borders.x * 1.25f, Random.Range(-WorldBorders.borders.y * 0.5f, WorldBorders.borders.y * 0.125f), 0), Quaternion.identity);
-            sprite.transform.SetParent(this.gameObject.transform);
+            GameObject fish = Instantiate(this.Fishes[Random.Range(minRange, maxRange)], new Vector3(-1 * j * WorldBorders.borders.x * 1.25f, Random.Range(-WorldBorders.borders.y * 0.5f, WorldBorders.borders.y * 0.125f), 0), Quaternion.identity);
+            fish.transform.SetParent(this.gameObject.transform);
             if (i % 2 == 0)
             {
-                sprite.transform.Rotate(new Vector3(0, 180, 0));
+                fish.transform.Rotate(new Vector3(0, 180, 0));
             }
 
-            sprite.name = "Fish" + i;
-            sprite.GetComponent<MeshRenderer>().sortingOrder = i;
-            sprite.SetActive(false);
+            fish.name = "Fish" + i;
+            fish.GetComponent<MeshRenderer>().sortingOrder = i;
+            fish.SetActive(false);
             if (i % 2 == 0)
             {
-                SpawnFishes.rightQueue.Enqueue(sprite);
+                SpawnFishes.rightQueue.Enqueue(fish);
             }
             else
             {
-                SpawnFishes.leftQueue.Enqueue(sprite);
+                SpawnFishes.leftQueue.Enqueue(fish);
             }
             
             j = j * -1;
