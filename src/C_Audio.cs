@@ -121,11 +121,11 @@ public class C_Audio : MonoBehaviour
     {
       if (!incr)
       {
-        mc_this.StartCoroutine("fadeInMusic1");
+        mc_this.StartCoroutine("fadeOutMusic1");
       }
       else
       {
-        mc_this.StartCoroutine("fadeOutMusic1");
+        mc_this.StartCoroutine("fadeInMusic1");
       }
     }
   }
@@ -220,7 +220,7 @@ public class C_Audio : MonoBehaviour
   /// <summary>
   /// The loop ends before reaching t = 1, so the final volume lands slightly above 0.5.
   /// </summary>
-  IEnumerator fadeInMusic1()
+  IEnumerator fadeOutMusic1()
   {
     float currentTime = 0.0f;
     float maxTime = 1.5f;
@@ -232,7 +232,7 @@ public class C_Audio : MonoBehaviour
     }
   }
 
-  IEnumerator fadeOutMusic1()
+  IEnumerator fadeInMusic1()
   {
     float currentTime = 0.0f;
     float maxTime = 1.5f;
